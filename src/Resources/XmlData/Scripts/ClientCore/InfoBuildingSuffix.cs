@@ -1,0 +1,22 @@
+namespace Offworld.GameCore
+{
+    using System.Xml;
+
+    public class InfoBuildingSuffix : InfoBase
+    {
+        // Fields
+        public int miBuildingTanks;
+        public string mzSuffix = string.Empty;
+
+        // Methods
+        public InfoBuildingSuffix()
+        {
+        }
+
+        public override void ReadData(XmlNode node, Infos infos)
+        {
+            infos.readString(node, "zSuffix", ref this.mzSuffix);
+            infos.readInt(node, "iBuildingTanks", ref this.miBuildingTanks);
+        }
+    }
+}

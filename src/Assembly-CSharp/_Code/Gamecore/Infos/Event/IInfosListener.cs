@@ -1,0 +1,7 @@
+namespace Offworld.GameCore
+{
+	public interface IInfosListener
+	{
+		void OnInfosLoaded();
+	}
+}

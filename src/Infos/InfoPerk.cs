@@ -1,0 +1,14 @@
+namespace Offworld.GameCore
+{
+#region InfoPerk
+    public class InfoPerk : InfoBase
+    {
+        public PerkType meType { get { return (PerkType)miType; } }
+        public bool mbOnUpgrade;
+        public override void ReadData(System.Xml.XmlNode node, Infos infos)
+        {
+            infos.readBool(node, "bOnUpgrade", ref mbOnUpgrade);
+        }
+    }
+#endregion
+}

@@ -1,0 +1,16 @@
+namespace Offworld.GameCore
+{
+#region InfoResource
+    public class InfoResource : InfoBase
+    {
+        public ResourceType meType { get { return (ResourceType)miType; } }
+        public bool mbTrade;
+        public TextType meName = TextType.NONE;
+        public override void ReadData(System.Xml.XmlNode node, Infos infos)
+        {
+            infos.readBool(node, "bTrade", ref mbTrade);
+            infos.readType<TextType>(node, "Name", ref meName);
+        }
+    }
+#endregion
+}

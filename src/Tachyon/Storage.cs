@@ -1,0 +1,13 @@
+namespace Jalmetro.TachyonNET
+{
+	public static class Storage
+	{
+		public enum StorageType
+		{
+		}
+
+		public enum OnExistsOption
+		{
+		}
+	}
+}

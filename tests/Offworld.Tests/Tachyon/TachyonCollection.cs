@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace Offworld.Tests.Tachyon
+{
+	// The native stand-in keeps global state: its tests run one after another.
+	[CollectionDefinition( "Tachyon" )]
+	public class TachyonCollection
+	{
+	}
+}

@@ -5,7 +5,7 @@ using Jalmetro.TachyonNET;
 using Xunit;
 using Page = Jalmetro.TachyonNET.Leaderboard.LeaderboardPageResponse_t;
 
-namespace Offworld.Tests.Tachyon
+namespace Jalmetro.TachyonNET.Tests
 {
 	// Against stubs/tachyon_api/tachyon_table.txt: the Ladder of Season 2 ranks Zultan, Mirko (friend), Helia,
 	// Ines, Ada Reyes (the local player), Okoro, Tomasz (friend).

@@ -6,7 +6,7 @@ using Jalmetro.TachyonNET;
 using Xunit;
 using StatusNotification = Jalmetro.TachyonNET.Matchmaking.StatusNotification_t;
 
-namespace Offworld.Tests.Tachyon
+namespace Jalmetro.TachyonNET.Tests
 {
 	[Collection( "Tachyon" )]
 	public class MatchmakingTests

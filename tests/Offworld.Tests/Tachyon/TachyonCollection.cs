@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Offworld.Tests.Tachyon
+namespace Jalmetro.TachyonNET.Tests
 {
 	// The native stand-in keeps global state: its tests run one after another.
 	[CollectionDefinition( "Tachyon" )]

@@ -62,6 +62,15 @@ namespace Offworld.GameCore
     {
         NONE = -1
     }
+    public enum TeamType
+    {
+        NONE = -1
+    }
+    public enum GameEventType
+    {
+        ACHIEVEMENT, BUILDING_DESTROYED, BUILDING_DESTROY_EVENT, CLAIM_FINISH, CONSTRUCTION_STARTED, HQ_FOUNDED, HQ_UPGRADE,
+        HOLOGRAM_REVEALED, PATENT_SENT, QUIP, SABOTAGE, SABOTAGE_REVERSAL, STEAM_STAT
+    }
     public enum StatEventType
     {
         SABOTAGE, SABOTAGE_CAUGHT, UPGRADE

@@ -13,6 +13,8 @@ namespace Offworld.GameCore
         public bool mbSelfInput;
         public bool mbGeothermal;
         public int miPowerConsumption;
+        public int miCost;
+        public int miBuildTime;
         public override void ReadData(System.Xml.XmlNode node, Infos infos)
         {
             infos.readType<BuildingClassType>(node, "Class", ref meClass);
@@ -22,6 +24,8 @@ namespace Offworld.GameCore
             infos.readBool(node, "bSelfInput", ref mbSelfInput);
             infos.readBool(node, "bGeothermal", ref mbGeothermal);
             infos.readInt(node, "iPowerConsumption", ref miPowerConsumption);
+            infos.readInt(node, "iCost", ref miCost);
+            infos.readInt(node, "iBuildTime", ref miBuildTime);
         }
     }
 #endregion

@@ -285,6 +285,7 @@ namespace Offworld.GameCore
         public virtual InfoAchievement achievement(AchievementType eType) { return maAchievements[(int)eType]; }
         public virtual InfoUnit unit(UnitType eType) { return maUnits[(int)eType]; }
         public virtual InfoHQ HQ(HQType eType) { return maHQs[(int)eType]; }
+        public virtual InfoHQLevel HQLevel(HQLevelType eType) { return maHQLevels[(int)eType]; }
         public virtual HQLevelType HQLevelsNum() { return (HQLevelType)maHQLevels.Count; }
         public virtual InfoCharacter character(CharacterType eType) { return maCharacters[(int)eType]; }
         public virtual InfoResource resource(ResourceType eType) { return maResources[(int)eType]; }

@@ -1114,7 +1114,7 @@ namespace Offworld.GameCore
             foreach (int iCGID in claimGuyList)
             {
                 UnitServer pClaimGuy = gameServer().unitServer(iCGID);
-                if (pClaimGuy.getMissionInfo().meMission == MissionType.NONE && pClaimGuy.getMissionInfo().miData == pTile.getID())
+                if (pClaimGuy.getMissionInfo().meMission == MissionType.CONSTRUCT && pClaimGuy.getMissionInfo().miData == pTile.getID())
                 {
                     //kill them - this will stop the claiming and cause the refund
                     killUnit(pClaimGuy, true, false);

@@ -42,6 +42,11 @@ namespace Offworld.GameCore
     {
         NONE = -1, VO_MALE_CLAIM, VO_MALE_SABOTAGE, VO_FEMALE_CLAIM, VO_FEMALE_SABOTAGE
     }
+    /// <summary>A black-market item: the sabotage of the same index.</summary>
+    public enum BlackMarketType
+    {
+        NONE = -1
+    }
     public enum AuctionType
     {
         NONE = -1, BLACK_MARKET_SABOTAGE, CLAIM, PATENT, PERK, TILE, TILE_BUILDING

@@ -1,13 +1,19 @@
 namespace Offworld.GameCore
 {
 #region InfoBond
+    /// <summary>A bond rating, the list ordered from the best to the worst: a player's rating is the first whose iDebtPercent his debt does not pass (the last if it passes them all).</summary>
     public class InfoBond : InfoBase
     {
         public BondType meType { get { return (BondType)miType; } }
         public bool mbNoBlackMarketSabotage;
+        /// <summary>The highest debt, in percent of the assets, that keeps this rating.</summary>
+        public int miDebtPercent;
+        public int miInterestRate;
         public override void ReadData(System.Xml.XmlNode node, Infos infos)
         {
             infos.readBool(node, "bNoBlackMarketSabotage", ref mbNoBlackMarketSabotage);
+            infos.readInt(node, "iDebtPercent", ref miDebtPercent);
+            infos.readInt(node, "iInterestRate", ref miInterestRate);
         }
     }
 #endregion

@@ -9,11 +9,13 @@ namespace Offworld.GameCore
         public List<TextType> maeQuipUpgradeFirst = new List<TextType>();
         public TextType meQuipCaughtSabotage = TextType.NONE;
         public TextType meQuipHitSabotage = TextType.NONE;
+        public PersonalityType mePersonality = PersonalityType.NONE;
         public override void ReadData(System.Xml.XmlNode node, Infos infos)
         {
             infos.readTypeStrings<TextType>(out maeQuipUpgradeFirst, node, "aeQuipUpgradeFirst");
             infos.readType<TextType>(node, "QuipCaughtSabotage", ref meQuipCaughtSabotage);
             infos.readType<TextType>(node, "QuipHitSabotage", ref meQuipHitSabotage);
+            infos.readType<PersonalityType>(node, "Personality", ref mePersonality);
         }
     }
 #endregion

@@ -29,6 +29,8 @@ namespace Offworld.GameCore
         public int miPlunderQuantity;
         public int miResourceLevelChange;
         public int miTakeoverTime;
+        /// <summary>Its price at the black market.</summary>
+        public int miCost;
         public override void ReadData(System.Xml.XmlNode node, Infos infos)
         {
             infos.readBool(node, "bAnnounce", ref mbAnnounce);
@@ -56,6 +58,7 @@ namespace Offworld.GameCore
             infos.readInt(node, "iPlunderQuantity", ref miPlunderQuantity);
             infos.readInt(node, "iResourceLevelChange", ref miResourceLevelChange);
             infos.readInt(node, "iTakeoverTime", ref miTakeoverTime);
+            infos.readInt(node, "iCost", ref miCost);
         }
     }
 #endregion

@@ -28,6 +28,14 @@ namespace Offworld.GameCore
         public int miFoundMoney = 0;
         /// <summary>One tile in this many gets a resource deposit when the map is laid.</summary>
         public int miResourceOdds = 3;
+        /// <summary>A Seven Sols game: the players trade in the colony's shares, got through modules or (mbSevenSolsWholesale) wholesale slots.</summary>
+        public bool mbSevenSols = false;
+        public bool mbSevenSolsWholesale = false;
+        /// <summary>The turns of a day, and the game's last day.</summary>
+        public int miDayTurns = 100;
+        public int miLastDay = 7;
+        /// <summary>The human players' handicap, which sets how often the AI trades stock.</summary>
+        public HandicapType meHumanHandicap = (HandicapType)0;
     }
 #endregion
 }

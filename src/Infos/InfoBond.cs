@@ -6,7 +6,8 @@ namespace Offworld.GameCore
     {
         public BondType meType { get { return (BondType)miType; } }
         public bool mbNoBlackMarketSabotage;
-        /// <summary>The highest debt, in percent of the assets, that keeps this rating.</summary>
+        /// <summary>The highest debt, in percent of the assets, that keeps this rating. A loan adds as much money as debt, so the debt's percent
+        /// nears 100 as loans are taken: the last bond but one must stay below 100 for the loans a player may take to end.</summary>
         public int miDebtPercent;
         public int miInterestRate;
         public override void ReadData(System.Xml.XmlNode node, Infos infos)

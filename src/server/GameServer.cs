@@ -16,6 +16,7 @@ namespace Offworld.GameCore
         protected Dictionary<int, ConstructionServer> mpConstructions = new Dictionary<int, ConstructionServer>();
         protected GameEventsServer mpGameEvents = null;
         protected StatsServer mpStats = null;
+        protected MarketServer mpMarket = null;
 
 #region Setup and turn
         /// <summary>
@@ -29,6 +30,7 @@ namespace Offworld.GameCore
             mpRandomMisc = new Random(pSettings.miSeed + 1);
             mpGameEvents = new GameEventsServer(this);
             mpStats = new StatsServer(this);
+            mpMarket = new MarketServer(this);
 
             for (int i = 0; i < pSettings.mabHuman.Count; i++)
             {
@@ -59,8 +61,8 @@ namespace Offworld.GameCore
         }
 
         /// <summary>
-        /// A turn: units step and do their missions, constructions build (and those done become buildings), the tiles' timers count down.
-        /// Orders stay queued.
+        /// A turn: units step and do their missions, constructions build (and those done become buildings), the tiles' timers count down,
+        /// then the auction and the wholesale slots count down. Orders stay queued.
         /// </summary>
         public virtual void doTurn()
         {
@@ -83,6 +85,9 @@ namespace Offworld.GameCore
             }
 
             maTileServers.ForEach(pTile => pTile.doTurn());
+
+            doAuctionTurn();
+            doWholesaleTurn();
         }
 #endregion
 
@@ -91,9 +96,11 @@ namespace Offworld.GameCore
         public virtual Random randomMisc() { return mpRandomMisc; }
         public virtual GameEventsServer gameEventsServer() { return mpGameEvents; }
         public virtual StatsServer statsServer() { return mpStats; }
+        public virtual MarketServer marketServer() { return mpMarket; }
         public virtual PlayerServer playerServer(PlayerType ePlayer) { return (PlayerServer)playerClient(ePlayer); }
-        /// <summary>Every player (nobody leaves the game yet).</summary>
-        public virtual List<PlayerServer> getPlayerServerAliveAll() { return mapPlayers.ConvertAll(pPlayer => (PlayerServer)pPlayer); }
+        public virtual List<PlayerServer> getPlayerServerAll() { return mapPlayers.ConvertAll(pPlayer => (PlayerServer)pPlayer); }
+        /// <summary>Every player still in the game: not bought out.</summary>
+        public virtual List<PlayerServer> getPlayerServerAliveAll() { return getPlayerServerAll().FindAll(pPlayer => !pPlayer.isSubsidiary()); }
         public virtual UnitServer unitServer(int iID) { return (UnitServer)mpUnits[iID]; }
         public virtual HQServer hqServer(int iID) { return (HQServer)mpHQs[iID]; }
         public virtual void addHQ(HQServer pHQ) { mpHQs.Add(pHQ.getID(), pHQ); }
@@ -101,14 +108,6 @@ namespace Offworld.GameCore
         public virtual Dictionary<int, BuildingServer> getBuildingDictionary() { return mpBuildings; }
         public virtual ConstructionServer constructionServer(int iID) { return mpConstructions[iID]; }
         public virtual Dictionary<int, ConstructionServer> getConstructionDictionary() { return mpConstructions; }
-
-        /// <summary>Starts an auction of eType (for a tile: iData1 is its ID). Only the running auction is recorded for now; bidding and its end are to come.</summary>
-        public virtual void startAuction(AuctionType eType, int iData1, int iData2, bool bExtra)
-        {
-            meAuction = eType;
-            miAuctionData1 = iData1;
-            miAuctionData2 = iData2;
-        }
 #endregion
 
 #region Tiles

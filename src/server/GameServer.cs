@@ -62,7 +62,7 @@ namespace Offworld.GameCore
 
         /// <summary>
         /// A turn: units step and do their missions, constructions build (and those done become buildings), the tiles' timers count down,
-        /// then the auction and the wholesale slots count down. Orders stay queued.
+        /// the AI players take their turn, then the auction and the wholesale slots count down. Orders stay queued.
         /// </summary>
         public virtual void doTurn()
         {
@@ -85,6 +85,14 @@ namespace Offworld.GameCore
             }
 
             maTileServers.ForEach(pTile => pTile.doTurn());
+
+            foreach (PlayerServer pPlayer in getPlayerServerAll())
+            {
+                if (!pPlayer.isHuman())
+                {
+                    pPlayer.AI_doTurn();
+                }
+            }
 
             doAuctionTurn();
             doWholesaleTurn();

@@ -1,8 +1,4 @@
-// The first commit's files import these namespaces; they hold nothing of the game core yet (the host's start is to come in Offworld.AppCore).
+// The AI's first-commit file imports this namespace; nothing of the game core lives in it yet.
 namespace Offworld.Framework
-{
-}
-
-namespace Offworld.AppCore
 {
 }

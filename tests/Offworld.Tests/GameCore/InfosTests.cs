@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Offworld.Tests.GameCore
 {
+    [Collection("Game")]
     public class InfosTests
     {
         public static readonly string DataPath = Path.Combine(AppContext.BaseDirectory, "Resources", "XmlData");

@@ -53,7 +53,7 @@ namespace Offworld.GameCore
     }
     public enum GameOptionType
     {
-        NONE = -1, REVEAL_MAP
+        NONE = -1, REVEAL_MAP, NO_ADJACENCY
     }
     public enum MissionType
     {

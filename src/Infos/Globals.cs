@@ -13,9 +13,11 @@ namespace Offworld.GameCore
         public readonly UnitType CLAIM_UNIT;
         public readonly int COLONY_SHARES;
         public readonly int COLONY_SHARE_PRICE;
+        public readonly int CONNECTION_BONUS;
         public readonly int DEBT_PAYMENT;
         public readonly int DIVIDEND_PERCENT;
         public readonly ResourceType ENERGY_RESOURCE;
+        public readonly int ENTERTAINMENT_RANGE;
         public readonly int LAUNCH_TIME;
         public readonly int NEW_RESOURCE_CLAIM_BLOCK_TIME;
         public readonly int STOCK_SHARES;
@@ -30,9 +32,11 @@ namespace Offworld.GameCore
             CLAIM_UNIT = (UnitType)globalsType(infos, "CLAIM_UNIT");
             COLONY_SHARES = globalsInt(infos, "COLONY_SHARES");
             COLONY_SHARE_PRICE = globalsInt(infos, "COLONY_SHARE_PRICE");
+            CONNECTION_BONUS = globalsInt(infos, "CONNECTION_BONUS");
             DEBT_PAYMENT = globalsInt(infos, "DEBT_PAYMENT");
             DIVIDEND_PERCENT = globalsInt(infos, "DIVIDEND_PERCENT");
             ENERGY_RESOURCE = (ResourceType)globalsType(infos, "ENERGY_RESOURCE");
+            ENTERTAINMENT_RANGE = globalsInt(infos, "ENTERTAINMENT_RANGE");
             LAUNCH_TIME = globalsInt(infos, "LAUNCH_TIME");
             NEW_RESOURCE_CLAIM_BLOCK_TIME = globalsInt(infos, "NEW_RESOURCE_CLAIM_BLOCK_TIME");
             STOCK_SHARES = globalsInt(infos, "STOCK_SHARES");

@@ -10,6 +10,9 @@ namespace Offworld.GameCore
         public TextType meName = TextType.NONE;
         public List<int> maiResourceMining;
         public List<int> maiResourceInput;
+        public List<int> maiResourceOutput;
+        public List<int> maiResourceCost;
+        public int miEntertainment;
         public bool mbSelfInput;
         public bool mbGeothermal;
         public int miPowerConsumption;
@@ -21,6 +24,9 @@ namespace Offworld.GameCore
             infos.readType<TextType>(node, "Name", ref meName);
             infos.readIntsByType(ref maiResourceMining, node, "aiResourceMining", (int)infos.resourcesNum());
             infos.readIntsByType(ref maiResourceInput, node, "aiResourceInput", (int)infos.resourcesNum());
+            infos.readIntsByType(ref maiResourceOutput, node, "aiResourceOutput", (int)infos.resourcesNum());
+            infos.readIntsByType(ref maiResourceCost, node, "aiResourceCost", (int)infos.resourcesNum());
+            infos.readInt(node, "iEntertainment", ref miEntertainment);
             infos.readBool(node, "bSelfInput", ref mbSelfInput);
             infos.readBool(node, "bGeothermal", ref mbGeothermal);
             infos.readInt(node, "iPowerConsumption", ref miPowerConsumption);

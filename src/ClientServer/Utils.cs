@@ -30,6 +30,15 @@ namespace Offworld.GameCore
         {
             return stepDistance(pTile1.getX(), pTile1.getY(), pTile2.getX(), pTile2.getY());
         }
+
+        public static bool adjacentTiles(TileClient pTile1, TileClient pTile2) { return stepDistanceTile(pTile1, pTile2) == 1; }
+
+        /// <summary>True if eBuilding mines or outputs eResource.</summary>
+        public static bool isBuildingYield(BuildingType eBuilding, ResourceType eResource, GameClient pGame)
+        {
+            InfoBuilding pBuilding = pGame.infos().building(eBuilding);
+            return pBuilding.maiResourceMining[(int)eResource] > 0 || pBuilding.maiResourceOutput[(int)eResource] > 0;
+        }
     }
 #endregion
 }

@@ -28,6 +28,9 @@ namespace Offworld.GameCore
         public virtual PlayerType getOwner() { return meOwner; }
         public virtual PlayerServer ownerServer() { return mpGame.playerServer(meOwner); }
         public virtual TileServer tileServer() { return mpTile; }
+        public virtual BuildingClassType getClass() { return mpGame.infos().building(meType).meClass; }
+        /// <summary>Its owner may scrap it while he really holds its tile (no takeover).</summary>
+        public virtual bool canScrap() { return mpTile.isOwnerReal(); }
 
         /// <summary>How many neighbours hold a building of the same type and owner.</summary>
         public virtual int getConnections()

@@ -20,7 +20,7 @@ namespace Offworld.GameCore
 
 #region Setup and turn
         /// <summary>
-        /// Sets up a new game: the players with their starting money, claims and resources, the map with its resources, the event and stats recorders.
+        /// Sets up a new game: the players with their starting money, claims and resources, the map with its resources and geothermal tiles, the event and stats recorders.
         /// </summary>
         public virtual void setup(Infos pInfos, GameSettings pSettings)
         {
@@ -56,6 +56,10 @@ namespace Offworld.GameCore
                 if (random().Next(pSettings.miResourceOdds) == 0)
                 {
                     TerrainGenerator.addResource(this, pTile, false);
+                }
+                if (pSettings.miGeothermalOdds > 0 && random().Next(pSettings.miGeothermalOdds) == 0)
+                {
+                    pTile.setGeothermal(true);
                 }
             }
         }
@@ -158,35 +162,6 @@ namespace Offworld.GameCore
             }
         }
 #endregion
-
-        /// <summary>
-        /// A building's revenue a turn at the resources' base prices: iOutputPercent of what it mines (doubled or halved by the tile's
-        /// effects if bTileEffects) less iInputPercent of its inputs and iPowerPercent of its power. The connections, bConnectionBonus
-        /// and bExtra are for the production rules to come.
-        /// </summary>
-        public virtual int calculateRevenue(BuildingType eBuilding, TileClient pTile, PlayerType ePlayer, int iConnections, bool bConnectionBonus, bool bTileEffects, int iOutputPercent, int iInputPercent, int iPowerPercent, bool bExtra)
-        {
-            InfoBuilding pBuilding = infos().building(eBuilding);
-            int iOutput = 0;
-            int iCost = 0;
-            foreach (InfoResource pResource in infos().resources())
-            {
-                ResourceLevelType eLevel = pTile.getResourceLevel(pResource.meType);
-                if (eLevel != ResourceLevelType.NONE)
-                {
-                    iOutput += pBuilding.maiResourceMining[(int)pResource.meType] * infos().resourceLevel(eLevel).miRate / 100 * pResource.miPrice;
-                }
-                iCost += pBuilding.maiResourceInput[(int)pResource.meType] * pResource.miPrice * iInputPercent / 100;
-            }
-            iOutput = iOutput * iOutputPercent / 100;
-            if (bTileEffects)
-            {
-                iOutput = (pTile.getDoubleTime() > 0) ? iOutput * 2 : iOutput;
-                iOutput = (pTile.getHalfTime() > 0) ? iOutput / 2 : iOutput;
-            }
-            iCost += pBuilding.miPowerConsumption * infos().resource(infos().Globals.ENERGY_RESOURCE).miPrice * iPowerPercent / 100;
-            return iOutput - iCost;
-        }
     }
 #endregion
 }

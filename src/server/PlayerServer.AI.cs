@@ -15,7 +15,7 @@ namespace Offworld.GameCore
         /// <summary>The turns of revenue a building is worth to the AI.</summary>
         public const int AI_BUILDING_VALUE_TURNS = 20;
 
-        /// <summary>An AI player's turn, once founded: it bids while an auction runs, pays its debt, and trades the stock of the game's mode.</summary>
+        /// <summary>An AI player's turn, once founded: it averages its rates, bids while an auction runs, pays its debt, builds (AI_doConstruct), and trades the stock of the game's mode.</summary>
         public virtual void AI_doTurn()
         {
             if (!isHQFounded())
@@ -23,12 +23,15 @@ namespace Offworld.GameCore
                 return;
             }
 
+            AI_updateRateAverages();
+
             if (gameServer().isAuction())
             {
                 AI_doAuction();
             }
 
             AI_doDebt();
+            AI_doConstruct();
 
             if (!gameServer().isSevenSols())
             {
@@ -54,41 +57,11 @@ namespace Offworld.GameCore
         public virtual bool AI_fundResources(int iPrice, int iPriceMultiplier, bool bLoans, bool bTest = false, List<int> aiResourceCost = null, List<int> aiExtraResourceCost = null, bool bSellShares = false, PlayerType eCompany = PlayerType.NONE)
         {
             MarketServer pMarket = gameServer().marketServer();
-            List<int> aiNeed = new List<int>(new int[(int)infos().resourcesNum()]);
+            List<int> aiNeed = AI_fundNeed(aiResourceCost, aiExtraResourceCost);
+            List<PlayerServer> aSellable = AI_fundSellable(bSellShares, eCompany);
             int iCost = iPrice;
-            int iMeans = getMoney();
-            for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
-            {
-                aiNeed[(int)eResource] = ((aiResourceCost != null) ? aiResourceCost[(int)eResource] : 0) + ((aiExtraResourceCost != null) ? aiExtraResourceCost[(int)eResource] : 0);
-                int iSpare = getResourceStockpile(eResource) - aiNeed[(int)eResource];
-                if (!infos().resource(eResource).mbTrade)
-                {
-                    if (iSpare < 0)
-                    {
-                        return false;
-                    }
-                }
-                else if (iSpare < 0)
-                {
-                    iCost += -iSpare * pMarket.getPrice(eResource);
-                }
-                else if (!AI_saveResource(eResource))
-                {
-                    iMeans += iSpare * pMarket.getPrice(eResource);
-                }
-            }
-
-            List<PlayerServer> aSellable = gameServer().getPlayerServerAll().FindAll(pOther => bSellShares && pOther != this && pOther.getPlayer() != eCompany);
-            aSellable.ForEach(pOther => iMeans += getSharesOwned(pOther.getPlayer()) * pOther.getSharePrice());
-
-            int iLoans = 0;
-            while (bLoans && canTakeLoans(iLoans + 1))
-            {
-                iLoans++;
-            }
-            iMeans += iLoans * infos().Globals.DEBT_PAYMENT;
-
-            if (iMeans < iCost * iPriceMultiplier)
+            int iMeans = AI_fundMeans(aiNeed, bLoans, aSellable, ref iCost);
+            if (iMeans < 0 || iMeans < iCost * iPriceMultiplier)
             {
                 return false;
             }
@@ -132,11 +105,66 @@ namespace Offworld.GameCore
             }
             return true;
         }
+
+        /// <summary>The resources a purchase needs: aiResourceCost and aiExtraResourceCost (either may be null).</summary>
+        protected virtual List<int> AI_fundNeed(List<int> aiResourceCost, List<int> aiExtraResourceCost)
+        {
+            List<int> aiNeed = new List<int>(new int[(int)infos().resourcesNum()]);
+            for (int i = 0; i < aiNeed.Count; i++)
+            {
+                aiNeed[i] = ((aiResourceCost != null) ? aiResourceCost[i] : 0) + ((aiExtraResourceCost != null) ? aiExtraResourceCost[i] : 0);
+            }
+            return aiNeed;
+        }
+
+        /// <summary>The companies whose shares the AI may sell toward a purchase: with bSellShares, all but its own and eCompany.</summary>
+        protected virtual List<PlayerServer> AI_fundSellable(bool bSellShares, PlayerType eCompany)
+        {
+            return gameServer().getPlayerServerAll().FindAll(pOther => bSellShares && pOther != this && pOther.getPlayer() != eCompany);
+        }
+
+        /// <summary>
+        /// The AI's means toward a purchase needing aiNeed, -1 if it lacks a resource the market does not sell; adds to iCost the resources it lacks
+        /// at the market's prices. Its means: its money; the resources AI_saveResource does not keep; the shares of aSellable; with bLoans, the loans it may take.
+        /// </summary>
+        protected virtual int AI_fundMeans(List<int> aiNeed, bool bLoans, List<PlayerServer> aSellable, ref int iCost)
+        {
+            MarketServer pMarket = gameServer().marketServer();
+            int iMeans = getMoney();
+            for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+            {
+                int iSpare = getResourceStockpile(eResource) - aiNeed[(int)eResource];
+                if (!infos().resource(eResource).mbTrade)
+                {
+                    if (iSpare < 0)
+                    {
+                        return -1;
+                    }
+                }
+                else if (iSpare < 0)
+                {
+                    iCost += -iSpare * pMarket.getPrice(eResource);
+                }
+                else if (!AI_saveResource(eResource))
+                {
+                    iMeans += iSpare * pMarket.getPrice(eResource);
+                }
+            }
+
+            aSellable.ForEach(pOther => iMeans += getSharesOwned(pOther.getPlayer()) * pOther.getSharePrice());
+
+            int iLoans = 0;
+            while (bLoans && canTakeLoans(iLoans + 1))
+            {
+                iLoans++;
+            }
+            return iMeans + iLoans * infos().Globals.DEBT_PAYMENT;
+        }
 #endregion
 
 #region Resources kept
-        /// <summary>The AI's net rate of a resource from its buildings: below 0, its base uses more than it makes.</summary>
-        public virtual int AI_getResourceLifeSupport(ResourceType eResource) { return AI_getResourceRate(eResource); }
+        /// <summary>The AI's net rate of a resource from its buildings in whole units a turn, a shortfall rounded up: below 0, its base uses more than it makes.</summary>
+        public virtual int AI_getResourceLifeSupport(ResourceType eResource) { return (int)Math.Floor(AI_getResourceRate(eResource) / 1000.0); }
 
         /// <summary>The stock of a resource the AI keeps for its next HQ upgrade.</summary>
         public virtual int AI_saveForUpgradeResource(ResourceType eResource) { return canUpgrade(false) ? getUpgradeResourceCost(eResource, getHQLevel()) : 0; }
@@ -144,7 +172,7 @@ namespace Offworld.GameCore
 
 #region Valuations
         /// <summary>
-        /// A building's revenue a turn on pTile for ePlayer, at the base prices (see calculateRevenue): bConnectionBonus, bTileEffects as there;
+        /// A building's revenue a turn on pTile for ePlayer, at the market's prices (see calculateRevenue): bConnectionBonus, bTileEffects as there;
         /// bCosts: less its inputs and power.
         /// </summary>
         public virtual int AI_buildingValueTotal(BuildingType eBuilding, TileClient pTile, PlayerType ePlayer, int iConnections, bool bConnectionBonus, bool bTileEffects, bool bCosts)
@@ -191,9 +219,9 @@ namespace Offworld.GameCore
             int iRevenue = 0;
             for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
             {
-                iRevenue += AI_getResourceRate(eResource) * gameServer().marketServer().getPrice(eResource);
+                iRevenue += AI_getResourceRate(eResource) * gameServer().marketServer().getWholePrice(eResource);
             }
-            return Math.Max(0, iRevenue) * infos().patent(ePatent).miTime;
+            return Math.Max(0, iRevenue / 1000) * infos().patent(ePatent).miTime;
         }
 
         /// <summary>A perk: the claims it gives.</summary>

@@ -105,13 +105,14 @@ namespace Offworld.GameCore
 #endregion
 
 #region Constructions and buildings
-        /// <summary>Starts a construction on pTile. bSpend: a new construction, paid now; else the remains of a building (see ConstructionServer).</summary>
+        /// <summary>Starts a construction on pTile. bSpend: a new construction, its money and resources paid now; else the remains of a building (see ConstructionServer).</summary>
         public virtual ConstructionServer createConstruction(BuildingType eBuilding, TileServer pTile, bool bSpend)
         {
             InfoBuilding pBuilding = infos().building(eBuilding);
             if (bSpend)
             {
                 changeMoney(-pBuilding.miCost);
+                spendResources(getBuildingResourceCost(eBuilding));
             }
             ConstructionServer pConstruction = new ConstructionServer();
             pConstruction.init(gameServer().nextID(), eBuilding, getPlayer(), pTile, pBuilding.miBuildTime, bSpend);
@@ -155,27 +156,17 @@ namespace Offworld.GameCore
         /// <summary>An AI player's remark to ePlayer (NONE: to all), recorded as an event.</summary>
         public virtual void AI_quip(PlayerType ePlayer, TextType eQuip) { gameServer().gameEventsServer().AddQuip(getPlayer(), ePlayer, eQuip); }
 
-        /// <summary>Counts the AI's net rate of each resource from its buildings: what they mine at their tiles' levels, less their inputs and power.</summary>
+        /// <summary>Counts the AI's net rate of each resource from its buildings (thousandths of a unit a turn): what they make less their inputs and power.</summary>
         public virtual void AI_updateRates()
         {
-            for (int i = 0; i < maiAIResourceRate.Count; i++)
+            for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
             {
-                maiAIResourceRate[i] = 0;
-            }
-            foreach (int iID in maiBuildings)
-            {
-                BuildingServer pBuilding = gameServer().buildingServer(iID);
-                InfoBuilding pInfo = infos().building(pBuilding.getType());
-                for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+                maiAIResourceRate[(int)eResource] = 0;
+                foreach (int iID in maiBuildings)
                 {
-                    ResourceLevelType eLevel = pBuilding.tileServer().getResourceLevel(eResource);
-                    if (eLevel != ResourceLevelType.NONE)
-                    {
-                        maiAIResourceRate[(int)eResource] += pInfo.maiResourceMining[(int)eResource] * infos().resourceLevel(eLevel).miRate / 100;
-                    }
-                    maiAIResourceRate[(int)eResource] -= pInfo.maiResourceInput[(int)eResource];
+                    BuildingServer pBuilding = gameServer().buildingServer(iID);
+                    maiAIResourceRate[(int)eResource] += gameServer().calculateRate(pBuilding.getType(), eResource, pBuilding.tileServer(), getPlayer(), pBuilding.getConnections(), true, 100);
                 }
-                maiAIResourceRate[(int)infos().Globals.ENERGY_RESOURCE] -= pInfo.miPowerConsumption;
             }
         }
 #endregion

@@ -57,6 +57,8 @@ namespace Offworld.GameCore
 
 #region Resources
         public virtual void setResourceLevel(ResourceType eResource, ResourceLevelType eLevel) { maeResourceLevel[(int)eResource] = eLevel; }
+        public virtual void setGeothermal(bool bGeothermal) { mbGeothermal = bGeothermal; }
+        public virtual void setModule(ModuleType eModule) { meModule = eModule; }
 
         /// <summary>Raises or lowers a deposit by iChange levels, from none to the highest level.</summary>
         public virtual void changeResourceLevel(ResourceType eResource, int iChange)

@@ -28,6 +28,8 @@ namespace Offworld.GameCore
         public int miFoundMoney = 0;
         /// <summary>One tile in this many gets a resource deposit when the map is laid.</summary>
         public int miResourceOdds = 3;
+        /// <summary>One tile in this many is geothermal; 0: none.</summary>
+        public int miGeothermalOdds = 0;
         /// <summary>A Seven Sols game: the players trade in the colony's shares, got through modules or (mbSevenSolsWholesale) wholesale slots.</summary>
         public bool mbSevenSols = false;
         public bool mbSevenSolsWholesale = false;

@@ -39,40 +39,10 @@ namespace Offworld.GameCore
             return !(bTestClaims && getClaims() <= 0);
         }
 
-        /// <summary>
-        /// A building may go on an empty tile that is the player's or that he may claim, with no claim unit already on its way there;
-        /// bTestTile: a mining building needs a deposit of what it mines; bTestCost: the player has the money.
-        /// </summary>
+        /// <summary>The player may build eBuilding on pTile (see canConstructPlayer and canConstructTile, with a claim left); bTestTile: the ground and deposit; bTestCost: the money and resources.</summary>
         public virtual bool canConstruct(TileClient pTile, BuildingType eBuilding, bool bTestTile, bool bTestCost)
         {
-            if (!isHQFounded() || eBuilding == BuildingType.NONE || !pTile.isEmpty() || getConstructUnit(pTile) != null)
-            {
-                return false;
-            }
-            if (pTile.getOwner() != getPlayer() && !canClaimTile(pTile, true))
-            {
-                return false;
-            }
-
-            InfoBuilding pBuilding = infos().building(eBuilding);
-            if (bTestTile)
-            {
-                bool bMines = false;
-                bool bDeposit = false;
-                for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
-                {
-                    if (pBuilding.maiResourceMining[(int)eResource] > 0)
-                    {
-                        bMines = true;
-                        bDeposit |= pTile.getResourceLevel(eResource) != ResourceLevelType.NONE;
-                    }
-                }
-                if (bMines && !bDeposit)
-                {
-                    return false;
-                }
-            }
-            return !(bTestCost && getMoney() < pBuilding.miCost);
+            return canConstructPlayer(eBuilding, bTestCost) && canConstructTile(pTile, eBuilding, true, bTestTile);
         }
 
         /// <summary>A construction may be cancelled while the player's claim unit is on its way to the tile.</summary>

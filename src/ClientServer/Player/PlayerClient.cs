@@ -51,6 +51,7 @@ namespace Offworld.GameCore
             {
                 maiResourceStockpile.Add(pSettings.miStartResources);
                 maiAIResourceRate.Add(0);
+                maiAIResourceRateAverage.Add(0);
             }
             maiSabotageCount.AddRange(new int[(int)infos().sabotagesNum()]);
             if (bHuman && pSettings.mbCampaign)
@@ -88,7 +89,7 @@ namespace Offworld.GameCore
         public virtual int getDebt() { return miDebt; }
         public virtual int getClaims() { return miClaims; }
         public virtual int getResourceStockpile(ResourceType eResource) { return maiResourceStockpile[(int)eResource]; }
-        /// <summary>The AI's net rate of a resource from its buildings (mined less used), as AI_updateRates last counted it.</summary>
+        /// <summary>The AI's net rate of a resource from its buildings (made less used, thousandths of a unit a turn), as AI_updateRates last counted it.</summary>
         public virtual int AI_getResourceRate(ResourceType eResource) { return maiAIResourceRate[(int)eResource]; }
 #endregion
 

@@ -183,7 +183,8 @@ class Program
     static void showPlayer()
     {
         Console.WriteLine("  player " + (int)player.getPlayer() + ": money " + player.getMoney() + " debt " + player.getDebt() + " claims " + player.getClaims()
-            + " HQ level " + (int)player.getHQLevel() + " units " + player.getUnitList().Count + " buildings " + player.getBuildingList().Count);
+            + " HQ level " + (int)player.getHQLevel() + " units " + player.getUnitList().Count + " buildings " + player.getBuildingList().Count
+            + " shares held " + string.Join("/", game.getPlayerServerAll().Select(p => player.getSharesOwned(p.getPlayer()))));
     }
 
     static void showOrders()

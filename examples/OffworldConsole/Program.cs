@@ -38,6 +38,10 @@ class Program
                 try
                 {
                     run(az);
+                    if (az[0] == "mm-stats" || (az[0].StartsWith("lb-") && az[0] != "lb-avatar"))
+                    {
+                        Console.WriteLine("  asked: the answer comes on the next update");
+                    }
                 }
                 catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
                 {

@@ -33,19 +33,7 @@ namespace Offworld.GameCore
         public virtual bool canScrap() { return mpTile.isOwnerReal(); }
 
         /// <summary>How many neighbours hold a building of the same type and owner.</summary>
-        public virtual int getConnections()
-        {
-            int iCount = 0;
-            foreach (TileServer pAdj in mpGame.tileServerAdjacentAll(mpTile))
-            {
-                BuildingServer pOther = pAdj.buildingServer();
-                if (pOther != null && pOther.getType() == meType && pOther.getOwner() == meOwner)
-                {
-                    iCount++;
-                }
-            }
-            return iCount;
-        }
+        public virtual int getConnections() { return mpTile.countConnections(meType, meOwner); }
     }
 #endregion
 }

@@ -20,8 +20,6 @@ namespace Offworld.GameCore
             maTiles = aTiles;
         }
 
-        public virtual int getWidth() { return miWidth; }
-        public virtual int getHeight() { return miHeight; }
         public virtual int numTiles() { return maTiles.Count; }
         public virtual List<TileClient> getTileArray() { return maTiles; }
 

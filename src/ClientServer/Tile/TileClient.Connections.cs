@@ -11,20 +11,8 @@ namespace Offworld.GameCore
         /// </summary>
         public virtual int countConnections(BuildingType eBuilding, PlayerType ePlayer, bool bConstructions = false, bool bTeam = false)
         {
-            int iCount = 0;
-            for (DirectionType eDir = 0; eDir < DirectionType.NUM_TYPES; eDir++)
-            {
-                TileClient pAdj = mpGame.mapClient().tileClientAdjacent(this, eDir);
-                if (pAdj == null || !(pAdj.isBuilding() || (bConstructions && pAdj.isConstruction())) || pAdj.getConstructionOrBuildingType() != eBuilding)
-                {
-                    continue;
-                }
-                if (pAdj.getOwner() == ePlayer || (bTeam && pAdj.getTeam() == mpGame.playerClient(ePlayer).getTeam()))
-                {
-                    iCount++;
-                }
-            }
-            return iCount;
+            return countAdjacent(pAdj => (pAdj.isBuilding() || (bConstructions && pAdj.isConstruction())) && pAdj.getConstructionOrBuildingType() == eBuilding
+                && (pAdj.getOwner() == ePlayer || (bTeam && pAdj.getTeam() == mpGame.playerClient(ePlayer).getTeam())));
         }
     }
 #endregion

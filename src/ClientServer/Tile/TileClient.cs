@@ -75,8 +75,6 @@ namespace Offworld.GameCore
         public virtual int getTakeoverTime() { return miTakeoverTime; }
         public virtual TeamType getTeam() { return isClaimed() ? mpGame.playerClient(meOwner).getTeam() : TeamType.NONE; }
         public virtual int getFirstClaimTurn() { return miFirstClaimTurn; }
-        public virtual PlayerType getClaimBlockPlayer() { return meClaimBlockPlayer; }
-        public virtual int getClaimBlockTime() { return miClaimBlockTime; }
         /// <summary>True if the tile is kept for another player (after a new resource appeared on it).</summary>
         public virtual bool isClaimBlocked(PlayerType ePlayer) { return miClaimBlockTime > 0 && meClaimBlockPlayer != ePlayer; }
         public virtual VisibilityType getVisibility(PlayerType ePlayer) { return maeVisibility[(int)ePlayer]; }
@@ -84,15 +82,7 @@ namespace Offworld.GameCore
         /// <summary>True if a neighbour of this tile holds an HQ of ePlayer.</summary>
         public virtual bool adjacentToHQ(PlayerType ePlayer)
         {
-            for (DirectionType eDir = 0; eDir < DirectionType.NUM_TYPES; eDir++)
-            {
-                TileClient pAdj = mpGame.mapClient().tileClientAdjacent(this, eDir);
-                if (pAdj != null && pAdj.isHQ() && mpGame.hqClient(pAdj.getHQID()).getOwner() == ePlayer)
-                {
-                    return true;
-                }
-            }
-            return false;
+            return countAdjacent(pAdj => pAdj.isHQ() && mpGame.hqClient(pAdj.getHQID()).getOwner() == ePlayer) > 0;
         }
 
         /// <summary>True if ePlayer can build here straight from his HQ (no claim unit needed): the tile is next to one of his HQs.</summary>
@@ -103,10 +93,8 @@ namespace Offworld.GameCore
         public virtual bool isHQ() { return miHQID != -1; }
         public virtual int getHQID() { return miHQID; }
         public virtual bool isBuilding() { return miBuildingID != -1; }
-        public virtual int getBuildingID() { return miBuildingID; }
         public virtual BuildingType getBuildingType() { return meBuildingType; }
         public virtual bool isConstruction() { return miConstructionID != -1; }
-        public virtual int getConstructionID() { return miConstructionID; }
         public virtual BuildingType getConstructionOrBuildingType() { return isConstruction() ? meConstructionType : meBuildingType; }
         public virtual bool isEmpty() { return !isHQ() && !isBuilding() && !isConstruction(); }
 #endregion
@@ -127,8 +115,6 @@ namespace Offworld.GameCore
 
 #region Sabotage
         public virtual SabotageType getDefendSabotage() { return meDefendSabotage; }
-        public virtual int getDefendTime() { return miDefendTime; }
-        public virtual bool isRevealDefendSabotage() { return mbRevealDefendSabotage; }
         public virtual int getDoubleTime() { return miDoubleTime; }
         public virtual int getHalfTime() { return miHalfTime; }
         public virtual int getOverloadTime() { return miOverloadTime; }

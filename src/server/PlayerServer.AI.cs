@@ -15,7 +15,7 @@ namespace Offworld.GameCore
         /// <summary>The turns of revenue a building is worth to the AI.</summary>
         public const int AI_BUILDING_VALUE_TURNS = 20;
 
-        /// <summary>An AI player's turn, once founded: it averages its rates, bids while an auction runs, pays its debt, builds (AI_doConstruct), and trades the stock of the game's mode.</summary>
+        /// <summary>An AI player's turn, once founded: it counts and averages its rates, bids while an auction runs, pays its debt, builds (AI_doConstruct), and trades the stock of the game's mode.</summary>
         public virtual void AI_doTurn()
         {
             if (!isHQFounded())
@@ -23,6 +23,7 @@ namespace Offworld.GameCore
                 return;
             }
 
+            AI_updateRates();
             AI_updateRateAverages();
 
             if (gameServer().isAuction())

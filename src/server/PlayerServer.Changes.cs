@@ -133,11 +133,6 @@ namespace Offworld.GameCore
             gameServer().getBuildingDictionary().Add(pBuilding.getID(), pBuilding);
             maiBuildings.Add(pBuilding.getID());
             pTile.setBuilding(pBuilding.getID(), pBuilding.getType());
-
-            if (!isHuman())
-            {
-                AI_updateRates();
-            }
             return pBuilding;
         }
 
@@ -159,13 +154,17 @@ namespace Offworld.GameCore
         /// <summary>Counts the AI's net rate of each resource from its buildings (thousandths of a unit a turn): what they make less their inputs and power.</summary>
         public virtual void AI_updateRates()
         {
-            for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
+            for (int i = 0; i < maiAIResourceRate.Count; i++)
             {
-                maiAIResourceRate[(int)eResource] = 0;
-                foreach (int iID in maiBuildings)
+                maiAIResourceRate[i] = 0;
+            }
+            foreach (int iID in maiBuildings)
+            {
+                BuildingServer pBuilding = gameServer().buildingServer(iID);
+                int iConnections = pBuilding.getConnections();
+                for (ResourceType eResource = 0; eResource < infos().resourcesNum(); eResource++)
                 {
-                    BuildingServer pBuilding = gameServer().buildingServer(iID);
-                    maiAIResourceRate[(int)eResource] += gameServer().calculateRate(pBuilding.getType(), eResource, pBuilding.tileServer(), getPlayer(), pBuilding.getConnections(), true, 100);
+                    maiAIResourceRate[(int)eResource] += gameServer().calculateRate(pBuilding.getType(), eResource, pBuilding.tileServer(), getPlayer(), iConnections, true, 100);
                 }
             }
         }

@@ -15,6 +15,8 @@ enum { MATCH_RESULT_RANKING = 206, LEADERBOARD_PAGE = 207, LIST_LEAGUES = 215, L
 	LIST_LEADERBOARDS = 218, INITIAL_SCORE = 228 };
 
 static const char *RULES[] = { "Unknown", "SRP", "ELO", "SPSS", "HighScore", "Campaign", "ValueSum", "ValueAverage" };
+/* What the avatar url gets at each AvatarSize but None (Original, Large, Medium, Small) */
+static const char *SIZES[] = { "", "?size=large", "?size=medium", "?size=small" };
 #define AVATAR_NONE 4
 
 typedef struct {
@@ -247,6 +249,15 @@ static Board *board(const Season *s, const char *type)
 	return NULL;
 }
 
+/* The avatar url of persona who at the size last set: none at None. */
+static const char *avatar(const Persona *who, char *url, size_t capacity)
+{
+	if (!who || _avatarSize == AVATAR_NONE)
+		return "";
+	snprintf(url, capacity, "%s%s", who->avatar, SIZES[_avatarSize]);
+	return url;
+}
+
 static bool better(const Ranking *a, const Ranking *b)
 {
 	return a->score > b->score || (a->score == b->score && a->secondaryScore > b->secondaryScore);
@@ -310,13 +321,13 @@ static uint64_t page(const Season *s, const char *type, bool friends, const uint
 				start = i + offset;
 	}
 	uint32_t used = 0;
+	char url[1024];
 	for (int i = start < 0 ? 0 : start; i < n && p->count < count && p->count < 50; i++) {
 		Persona *who = persona(rows[i]->persona);
 		p->rankings[p->count].data = ranked(b, rows[i], p->strings, sizeof p->strings, &used);
 		memcpy(p->rankings[p->count].personaId, rows[i]->persona, 16);
 		p->rankings[p->count].name = pack(p->strings, sizeof p->strings, &used, who ? who->name : "");
-		p->rankings[p->count++].avatarUrl = pack(p->strings, sizeof p->strings, &used,
-			who && _avatarSize != AVATAR_NONE ? who->avatar : "");
+		p->rankings[p->count++].avatarUrl = pack(p->strings, sizeof p->strings, &used, avatar(who, url, sizeof url));
 	}
 	memcpy(p->seasonId, s->id, 16);
 	memcpy(p->leaderboardId, b->id, 16);
@@ -377,6 +388,8 @@ uint64_t GetCurrentPersonaLeaderboardPage(const char *gameType, const char *type
 
 int SetAvatarSize(int size)
 {
+	if (size < 0 || size > AVATAR_NONE)
+		return T_INVALID_DATA_SENT;
 	_avatarSize = size;
 	return T_OK;
 }

@@ -75,6 +75,16 @@ namespace Jalmetro.TachyonNET.Tests
 		}
 
 		[Fact]
+		public void AvatarUrlFollowsTheSizeLastSet()
+		{
+			Assert.Equal( TResult.OK, Leaderboard.SetAvatarSize( Leaderboard.AvatarSize.Small ) );
+			var page = Result<Page>( Leaderboard.GetLeaderboardPage( Season2, "Ladder", 1, 1 ) );
+			Leaderboard.SetAvatarSize( Leaderboard.AvatarSize.Original );
+
+			Assert.Equal( "https://avatars.example/mirko.png?size=small", page.Rankings[0].AvatarUrl );
+		}
+
+		[Fact]
 		public void UnknownSeasonIsAnsweredWithAnError()
 		{
 			var page = Result<Page>( Leaderboard.GetLeaderboardPage( Guid.NewGuid(), "Ladder", 0, 10 ) );

@@ -66,7 +66,7 @@ namespace Offworld.GameCore
 
         /// <summary>
         /// A turn: units step and do their missions, constructions build (and those done become buildings), the tiles' timers count down,
-        /// the AI players take their turn, then the auction and the wholesale slots count down. Orders stay queued.
+        /// the players still in the game count their orders down and the AI players among them take their turn, then the auction and the wholesale slots count down.
         /// </summary>
         public virtual void doTurn()
         {
@@ -90,8 +90,9 @@ namespace Offworld.GameCore
 
             maTileServers.ForEach(pTile => pTile.doTurn());
 
-            foreach (PlayerServer pPlayer in getPlayerServerAll())
+            foreach (PlayerServer pPlayer in getPlayerServerAliveAll())
             {
+                pPlayer.doOrdersTurn();
                 if (!pPlayer.isHuman())
                 {
                     pPlayer.AI_doTurn();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Offworld.GameCore
 {
 #region PlayerServer changes
@@ -65,6 +67,31 @@ namespace Offworld.GameCore
 
         /// <summary>Queues an order with its time and data.</summary>
         public virtual void addOrder(OrderType eOrder, int iTime, int iData) { maOrders.Add(new OrderInfo { meType = eOrder, miTime = iTime, miData = iData }); }
+
+        /// <summary>
+        /// A turn of the orders: each goes down by one for each of the player's buildings whose class does it (none, and it waits).
+        /// One done leaves the queue: a patent is acquired, a technology goes up a level; a hack or a launch only ends.
+        /// </summary>
+        public virtual void doOrdersTurn()
+        {
+            foreach (OrderInfo pOrder in new List<OrderInfo>(maOrders))
+            {
+                pOrder.miTime -= maiBuildings.FindAll(iID => infos().buildingClass(gameServer().buildingServer(iID).getClass()).meOrderType == pOrder.meType).Count;
+                if (pOrder.miTime > 0)
+                {
+                    continue;
+                }
+                maOrders.Remove(pOrder);
+                if (pOrder.meType == OrderType.PATENT)
+                {
+                    setPatentAcquiredLab((PatentType)pOrder.miData, true);
+                }
+                else if (pOrder.meType == OrderType.RESEARCH)
+                {
+                    maiTechnologyLevel[(TechnologyType)pOrder.miData] = getTechnologyLevel((TechnologyType)pOrder.miData) + 1;
+                }
+            }
+        }
 #endregion
 
 #region Units
@@ -125,8 +152,7 @@ namespace Offworld.GameCore
         public virtual BuildingServer finishConstruction(ConstructionServer pConstruction)
         {
             TileServer pTile = pConstruction.tileServer();
-            gameServer().getConstructionDictionary().Remove(pConstruction.getID());
-            pTile.setConstruction(-1, BuildingType.NONE);
+            killConstruction(pConstruction);
 
             BuildingServer pBuilding = new BuildingServer();
             pBuilding.init(gameServer(), gameServer().nextID(), pConstruction.getType(), getPlayer(), pTile);
@@ -134,6 +160,13 @@ namespace Offworld.GameCore
             maiBuildings.Add(pBuilding.getID());
             pTile.setBuilding(pBuilding.getID(), pBuilding.getType());
             return pBuilding;
+        }
+
+        /// <summary>Removes a construction from the game and from its tile.</summary>
+        public virtual void killConstruction(ConstructionServer pConstruction)
+        {
+            gameServer().getConstructionDictionary().Remove(pConstruction.getID());
+            pConstruction.tileServer().setConstruction(-1, BuildingType.NONE);
         }
 
         public virtual void killBuilding(BuildingServer pBuilding)

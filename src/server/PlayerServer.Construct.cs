@@ -82,13 +82,18 @@ namespace Offworld.GameCore
 
         /// <summary>
         /// Can the AI fund eBuilding (its money and resources, and aiExtraResources kept aside), its means reaching iMinPriceMultiplier times the cost?
-        /// bTest only answers; else it raises the money, buys the resources it lacks and constructs the building on pTile.
+        /// bTest only answers; else it raises the money, buys the resources it lacks and constructs the building on pTile,
+        /// scrapping first the AI's own building that stands there (AI_bestOrderConstruct's "best replace").
         /// </summary>
         public virtual bool AI_constructFund(TileServer pTile, BuildingType eBuilding, int iMinPriceMultiplier, bool bTest = false, List<int> aiExtraResources = null)
         {
             if (!AI_fundResources(infos().building(eBuilding).miCost, iMinPriceMultiplier, false, bTest, getBuildingResourceCost(eBuilding), aiExtraResources))
             {
                 return false;
+            }
+            if (!bTest && pTile != null && pTile.isBuilding() && pTile.buildingServer().getOwner() == getPlayer() && pTile.buildingServer().canScrap())
+            {
+                killBuilding(pTile.buildingServer());
             }
             return bTest || construct(pTile, eBuilding);
         }

@@ -14,9 +14,17 @@ namespace Offworld.GameCore
         public virtual ConstructionServer constructionServer() { return isConstruction() ? gameServer().constructionServer(miConstructionID) : null; }
 
 #region Place and owner
-        /// <summary>Sets who owns the tile; bReal: he really owns it (a claim), else he only holds it (a takeover).</summary>
+        /// <summary>Sets who owns the tile; bReal: he really owns it (a claim), else he only holds it (a takeover). A tile left without an owner loses its building or construction.</summary>
         public virtual void setOwner(PlayerType ePlayer, bool bReal)
         {
+            if (ePlayer == PlayerType.NONE && isBuilding())
+            {
+                buildingServer().ownerServer().killBuilding(buildingServer());
+            }
+            if (ePlayer == PlayerType.NONE && isConstruction())
+            {
+                ownerServer().killConstruction(constructionServer());
+            }
             meOwner = ePlayer;
             if (bReal)
             {

@@ -11,6 +11,8 @@ namespace Offworld.GameCore
         protected int miAuctionTime = 0;
 
         public virtual bool isAuction() { return meAuction != AuctionType.NONE; }
+        /// <summary>True if the running auction sells pTile.</summary>
+        public virtual bool isAuctionTile(TileClient pTile) { return (meAuction == AuctionType.TILE || meAuction == AuctionType.TILE_BUILDING) && miAuctionData1 == pTile.getID(); }
         public virtual int getAuctionBid() { return miAuctionBid; }
         /// <summary>What the next bid adds to the running bid.</summary>
         public virtual int getNextAuctionBid() { return infos().Globals.AUCTION_BID; }

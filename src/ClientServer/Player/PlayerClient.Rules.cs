@@ -29,10 +29,10 @@ namespace Offworld.GameCore
             return !(bTestClaimBlock && pTile.isClaimBlocked(getPlayer()));
         }
 
-        /// <summary>A founded player may claim an unclaimed tile without an HQ that is not kept for another player; bTestClaims: if he has a claim left.</summary>
+        /// <summary>A founded player may claim an unclaimed tile without an HQ that is neither kept for another player nor being auctioned; bTestClaims: if he has a claim left.</summary>
         public virtual bool canClaimTile(TileClient pTile, bool bTestClaims)
         {
-            if (!isHQFounded() || pTile.isClaimed() || pTile.isHQ() || pTile.isClaimBlocked(getPlayer()))
+            if (!isHQFounded() || pTile.isClaimed() || pTile.isHQ() || pTile.isClaimBlocked(getPlayer()) || mpGame.isAuctionTile(pTile))
             {
                 return false;
             }
@@ -93,7 +93,7 @@ namespace Offworld.GameCore
             return true;
         }
 
-        /// <summary>A founded player may use a sabotage he has on a tile it can touch and that suits its effects.</summary>
+        /// <summary>A founded player may use a sabotage he has on a tile it can touch and that suits its effects (a defence: a tile he holds now; an auction: while none runs).</summary>
         public virtual bool canSabotage(TileClient pTile, SabotageType eSabotage, StringBuilder strWhy)
         {
             if (!isHQFounded())
@@ -111,9 +111,13 @@ namespace Offworld.GameCore
 
             InfoSabotage pSabotage = infos().sabotage(eSabotage);
             bool bMine = pTile.getOwner() == getPlayer();
-            if ((pSabotage.mbDefendSabotage || pSabotage.mbWrongBuilding || pSabotage.mbReturnClaim) && !(bMine && pTile.isOwnerReal()))
+            if ((pSabotage.mbDefendSabotage && !bMine) || ((pSabotage.mbWrongBuilding || pSabotage.mbReturnClaim) && !(bMine && pTile.isOwnerReal())))
             {
                 return refuse(strWhy, "Needs a tile of your own.");
+            }
+            if (pSabotage.mbAuctionTile && mpGame.isAuction())
+            {
+                return refuse(strWhy, "An auction is running.");
             }
             if ((pSabotage.mbNewResource || pSabotage.mbAuctionTile) && (pTile.isClaimed() || pTile.isHQ()))
             {

@@ -78,6 +78,22 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
+        public void ABoughtOutAIBidsNoMore()
+        {
+            GameServer game = foundedGame(0);
+            PlayerServer me = game.playerServer(P0);
+            me.changeMoney(20000);
+            me.buyout(P1);
+            Assert.True(game.playerServer(P1).isSubsidiary());
+            TileServer pTile = tile(game, 10, 9);
+            pTile.setResourceLevel(type<ResourceType>("RESOURCE_IRON"), type<ResourceLevelType>("RESOURCE_LEVEL_HIGH"));
+            game.startAuction(AuctionType.TILE, pTile.getID(), -1, false);
+
+            turns(game, 1);
+            Assert.Equal(PlayerType.NONE, game.getAuctionLeader());
+        }
+
+        [Fact]
         public void ABuyoutPaysEveryShareNotHeldUnlessTheCompanyHoldsItsMajority()
         {
             GameServer game = foundedGame(0, s => s.miStartResources = 0);

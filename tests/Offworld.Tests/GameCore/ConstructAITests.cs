@@ -49,6 +49,28 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
+        public void AtTheFourthLevelWithNoTileFreeTheAIScrapsItsPoorestBuildingForAPatentLab()
+        {
+            GameServer game = newGame(s => { s.miResourceOdds = int.MaxValue; s.miStartResources = 200; });
+            PlayerServer ai = game.playerServer(P1);
+            found(game, P1, 8, 6);
+            TileServer pMarket = tile(game, 9, 6);
+            build(game, P1, pMarket, "BUILDING_OFFWORLD_MARKET");
+            for (int i = 0; i < 3; i++)
+            {
+                ai.upgrade();
+            }
+            ai.changeClaims(-ai.getClaims());
+            ai.changeMoney(50000);
+            Assert.Equal(4, ai.getHQLevelInt());
+
+            turns(game, 1);
+
+            Assert.Equal(type<BuildingType>("BUILDING_PATENT_LAB"), pMarket.constructionServer().getType());
+            Assert.Empty(ai.getBuildingList());
+        }
+
+        [Fact]
         public void MiningFollowsTheDepositsLevelAndEachLikeNeighbourAddsTheConnectionBonus()
         {
             GameServer game = bareGame();

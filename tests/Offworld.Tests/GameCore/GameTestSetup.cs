@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Offworld.AppCore;
 using Offworld.GameCore;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace Offworld.Tests.GameCore
     {
     }
 
-    /// <summary>Sets up games through GameServer.setup on the shipped data, and the few steps the tests repeat.</summary>
+    /// <summary>Sets up games through AppMain on the shipped data, as the program does, and the few steps the tests repeat.</summary>
     public static class GameTestSetup
     {
         public static readonly Infos Data = load();
@@ -30,9 +31,9 @@ namespace Offworld.Tests.GameCore
         {
             GameSettings settings = new GameSettings { miWidth = 12, miHeight = 12, miSeed = 7 };
             fChange?.Invoke(settings);
-            GameServer game = new GameServer();
-            game.setup(Data, settings);
-            return game;
+            AppMain app = new AppMain(settings);
+            app.start(InfosTests.DataPath);
+            return app.gameServer();
         }
 
         public static TileServer tile(GameServer game, int iX, int iY) { return game.tileServer(iY * 12 + iX); }

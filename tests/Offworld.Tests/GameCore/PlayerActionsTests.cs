@@ -105,12 +105,15 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void OrdersQueueWithTheirTimesAndAPatentGoesToATeammate()
+        public void OrdersCountDownByTheirLabsAndAPatentDoneGoesToATeammate()
         {
-            GameServer game = newGame(s => s.maeTeam = new List<TeamType> { 0, 0 });
+            GameServer game = newGame(s => { s.maeTeam = new List<TeamType> { 0, 0 }; s.miStartMoney = 5000; });
             PlayerServer me = game.playerServer(P0);
             PatentType ePatent = type<PatentType>("PATENT_SUPERCONDUCTOR");
             TechnologyType eTech = type<TechnologyType>("TECHNOLOGY_MINING");
+            found(game, P0, 3, 4);
+            build(game, P0, tile(game, 4, 4), "BUILDING_PATENT_LAB");
+            build(game, P0, tile(game, 2, 4), "BUILDING_RESEARCH_LAB");
 
             me.patent(ePatent);
             me.research(eTech);
@@ -121,7 +124,14 @@ namespace Offworld.Tests.GameCore
             Assert.Equal(new[] { OrderType.PATENT, OrderType.RESEARCH, OrderType.RESEARCH, OrderType.HACK, OrderType.LAUNCH }, me.getOrders().ConvertAll(o => o.meType));
             Assert.Equal(new[] { 30, 20, 40, 15, 20 }, me.getOrders().ConvertAll(o => o.miTime));
 
-            me.setPatentAcquiredLab(ePatent, true);
+            turns(game, 20);
+            Assert.Equal(1, me.getTechnologyLevel(eTech));
+            Assert.Equal(new[] { 10, 20, 15, 20 }, me.getOrders().ConvertAll(o => o.miTime));
+            me.sendPatent(ePatent, P1);
+            Assert.False(game.playerServer(P1).isPatentAcquiredLab(ePatent));
+
+            turns(game, 10);
+            Assert.Equal(new[] { OrderType.RESEARCH, OrderType.HACK, OrderType.LAUNCH }, me.getOrders().ConvertAll(o => o.meType));
             me.sendPatent(ePatent, P1);
             Assert.False(me.isPatentAcquiredLab(ePatent));
             Assert.True(game.playerServer(P1).isPatentAcquiredLab(ePatent));

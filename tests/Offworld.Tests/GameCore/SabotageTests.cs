@@ -147,14 +147,17 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void MutinyHoldsTheBuildingUntilItsTimeEnds()
+        public void MutinyHoldsTheBuildingUntilItsTimeEndsAndTheTakerMayDefendIt()
         {
             use(me, target, "SABOTAGE_MUTINY");
+            use(me, target, "SABOTAGE_GOON_SQUAD");
+            Assert.Equal(type<SabotageType>("SABOTAGE_GOON_SQUAD"), target.getDefendSabotage());
+            Assert.True(achieved("ACHIEVEMENT_DEFEND_MUTINY_BUILDING"));
 
             Assert.Equal(P0, target.getOwner());
             Assert.Equal(P1, target.getRealOwner());
             Assert.Equal(15, target.getTakeoverTime()); // 30, halved beside the owner's HQ
-            Assert.Equal(P1, Assert.Single(events(game, GameEventType.SABOTAGE)).meOtherPlayer);
+            Assert.Equal(P1, events(game, GameEventType.SABOTAGE)[0].meOtherPlayer);
 
             turns(game, 15);
             Assert.Equal(P1, target.getOwner());
@@ -184,18 +187,23 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void ReclaimAuctionAndNewResourceActOnTheirTiles()
+        public void ReclaimClearsTheTileAuctionHoldsItAndNewResourceBlocksIt()
         {
             TileServer pMine = tile(game, 4, 4);
             build(game, P0, pMine, "BUILDING_OFFWORLD_MARKET");
             use(me, pMine, "SABOTAGE_RECLAIM");
             Assert.False(pMine.isClaimed());
-            Assert.True(pMine.isBuilding());
+            Assert.True(pMine.isEmpty());
+            Assert.Empty(me.getBuildingList());
             Assert.Equal(5, me.getClaims());
 
             TileServer pFree = game.tileServerAll().Find(t => !t.isClaimed() && t.getResourceCount() == 0);
             use(me, pFree, "SABOTAGE_AUCTION");
             Assert.Equal((AuctionType.TILE, pFree.getID()), (game.getAuction(), game.getAuctionData1()));
+            me.startClaim(pFree);
+            Assert.False(pFree.isClaimed());
+            use(me, tile(game, 0, 0), "SABOTAGE_AUCTION");
+            Assert.Equal((1, pFree.getID()), (me.getSabotageCount(type<SabotageType>("SABOTAGE_AUCTION")), game.getAuctionData1()));
 
             use(me, pFree, "SABOTAGE_NEW_RESOURCE");
             Assert.Equal(1, pFree.getResourceCount());

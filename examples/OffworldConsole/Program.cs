@@ -19,7 +19,8 @@ class Program
 
     static void Main()
     {
-        app = new AppMain(new GameSettings { miWidth = 12, miHeight = 10, miSeed = 7, mabHuman = new List<bool> { true, false }, miStartResources = 50 });
+        app = new AppMain(new GameSettings { miWidth = 12, miHeight = 10, miSeed = 7, mabHuman = new List<bool> { true, false, true }, maeTeam = new List<TeamType> { 0, (TeamType)1, 0 },
+            miStartMoney = 3000, miStartResources = 50 });
         app.start(Path.Combine(AppContext.BaseDirectory, "Resources", "XmlData"));
         game = app.gameServer();
         infos = app.infos();
@@ -100,7 +101,9 @@ class Program
             case "destroyevent": player.destroyBuildingEvent(); break;
             case "turns":
                 for (int i = int.Parse(az[1]); i > 0; i--) { app.update(); }
-                Console.WriteLine("  turn " + game.getTurnCount()); showPlayer(); break;
+                Console.WriteLine("  turn " + game.getTurnCount()); showPlayer(); showOrders();
+                if (game.isAuction()) { Console.WriteLine("  auction " + game.getAuction() + " of " + game.getAuctionData1() + ": bid " + game.getAuctionBid() + " leader " + game.getAuctionLeader()); }
+                break;
             case "mm-filter": Console.WriteLine("  " + Matchmaking.AddFilter(az[1], az[2])); break;
             case "mm-param": Console.WriteLine("  " + Matchmaking.AddParameter(az[1], az[2])); break;
             case "mm-data": Console.WriteLine("  " + Matchmaking.AddMatchData(az[1])); break;
@@ -155,7 +158,7 @@ class Program
             Console.WriteLine("  page " + r.Result + " " + r.LeaderboardType + " " + r.RuleType);
             foreach (Leaderboard.LeaderboardPageResponse_t.PersonaRanking_t p in r.Rankings)
             {
-                Console.WriteLine("    #" + p.Data.Rank + " " + p.Name + " " + p.Data.Score + (p.Data.SRP != null ? " " + p.Data.SRP.Wins + "-" + p.Data.SRP.Losses + " " + p.Data.SRP.Bracket : ""));
+                Console.WriteLine("    #" + p.Data.Rank + " " + p.Name + " " + p.Data.Score + (p.Data.SRP != null ? " " + p.Data.SRP.Wins + "-" + p.Data.SRP.Losses + " " + p.Data.SRP.Bracket : "") + " " + p.AvatarUrl);
             }
         });
     }
@@ -188,6 +191,7 @@ class Program
     {
         Console.WriteLine("  player " + (int)player.getPlayer() + ": money " + player.getMoney() + " debt " + player.getDebt() + " claims " + player.getClaims()
             + " HQ level " + (int)player.getHQLevel() + " units " + player.getUnitList().Count + " buildings " + player.getBuildingList().Count
+            + " sabotages " + string.Join("/", Enumerable.Range(0, (int)infos.sabotagesNum()).Select(i => player.getSabotageCount((SabotageType)i)))
             + " shares held " + string.Join("/", game.getPlayerServerAll().Select(p => player.getSharesOwned(p.getPlayer()))));
     }
 

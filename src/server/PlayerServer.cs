@@ -133,10 +133,10 @@ namespace Offworld.GameCore
                             int iMissionData = pUnit.getMissionInfo().miData;
 
                             //kill the unit
-                            pUnit.ownerServer().killUnit(pUnit, true, false);
+                            pUnit.ownerServer().killUnit(pUnit, false, false);
 
                             //recreate the unit if it was a claim unit
-                            if (eMission == MissionType.NONE || eMission == MissionType.REPAIR)
+                            if (eMission == MissionType.CONSTRUCT || eMission == MissionType.REPAIR)
                             {
                                 HQServer pHQ = pUnit.ownerServer().findClosestHQServer(pUnit.tileServer());
                                 if (pHQ != null)

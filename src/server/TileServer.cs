@@ -86,6 +86,7 @@ namespace Offworld.GameCore
             if (meDefendSabotage != SabotageType.NONE)
             {
                 meDefendSabotageHeld = meDefendSabotage;
+                meDefendSabotage = SabotageType.NONE;
             }
         }
 

@@ -80,6 +80,11 @@ namespace Offworld.Tests.GameCore
 
             turns(game, 20);
             Assert.Equal(eGoons, target.getDefendSabotage());
+
+            target.setDefendTime(3);
+            Assert.Equal(SabotageType.NONE, target.getDefendSabotage());
+            turns(game, 3);
+            Assert.Equal(eGoons, target.getDefendSabotage());
         }
 
         [Theory]
@@ -114,7 +119,7 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void AnEmpDestroysTheUnitsInRangeAndAClaimUnitsClaimComesBack()
+        public void AnEmpDestroysTheUnitsInRangeAndAClaimUnitStartsAgainFromItsHQ()
         {
             TileServer pFar = tile(game, 2, 9);
             them.changeMoney(300);
@@ -123,10 +128,13 @@ namespace Offworld.Tests.GameCore
 
             use(me, target, "SABOTAGE_EMP");
 
-            Assert.Empty(them.getUnitList());
-            Assert.False(pFar.isClaimed());
-            Assert.Equal(2, them.getClaims());
             Assert.Contains(iUnit, Assert.Single(events(game, GameEventType.SABOTAGE)).maiUnitIDs);
+            UnitServer pAgain = game.unitServer(Assert.Single(them.getUnitList()));
+            Assert.NotEqual(iUnit, pAgain.getID());
+            Assert.Equal((MissionType.CONSTRUCT, pFar.getID()), (pAgain.getMissionInfo().meMission, pAgain.getMissionInfo().miData));
+            Assert.Equal(1, them.getClaims());
+            turns(game, 12);
+            Assert.True(pFar.isConstruction() || pFar.isBuilding());
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace Offworld.Tests.GameCore
                 "<Root><Add><Entry><zType>BUILDING_SUFFIX_HUGE</zType><zSuffix>III</zSuffix><iBuildingTanks>3</iBuildingTanks></Entry></Add>" +
                 "<Change><Entry><zType>BUILDING_SUFFIX_LARGE</zType><iBuildingTanks>5</iBuildingTanks></Entry></Change>" +
                 "<Remove><Entry><zType>BUILDING_SUFFIX_SMALL</zType></Entry></Remove></Root>");
+            File.WriteAllText(Path.Combine(zMod, "resource.xml"), "<Root><Remove><Entry><zType>RESOURCE_STEEL</zType></Entry></Remove></Root>");
             Infos infos = new Infos();
 
             infos.load(InfosTests.DataPath, zMod);
@@ -62,6 +63,8 @@ namespace Offworld.Tests.GameCore
             InfoBuildingSuffix pHuge = infos.buildingSuffix(infos.getType<BuildingSuffixType>("BUILDING_SUFFIX_HUGE"));
             Assert.Equal(3, pHuge.miBuildingTanks);
             Assert.Equal("III", pHuge.mzSuffix);
+            Assert.Equal(ResourceType.NONE, infos.getType<ResourceType>("RESOURCE_STEEL"));
+            Assert.Equal(new List<int> { 0, 0, 0 }, infos.building(infos.getType<BuildingType>("BUILDING_STEEL_MILL")).maiResourceOutput);
             Directory.Delete(zMod, true);
         }
 

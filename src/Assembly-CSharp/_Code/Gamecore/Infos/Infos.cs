@@ -259,7 +259,7 @@ namespace Offworld.GameCore
             {
                 foreach (XmlNode pEntry in pChild.ChildNodes)
                 {
-                    if (pEntry is XmlElement)
+                    if (pEntry is XmlElement && getType<int>(pEntry.Name) != -1)
                     {
                         aiValues[getType<int>(pEntry.Name)] = int.Parse(pEntry.InnerText.Trim());
                     }

@@ -44,7 +44,7 @@ class Program
                         Console.WriteLine("  asked: the answer comes on the next update");
                     }
                 }
-                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+                catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException || e is ArgumentException)
                 {
                     Console.WriteLine("  bad command: " + e.Message);
                 }
@@ -53,7 +53,7 @@ class Program
         }
     }
 
-    static TileServer tile(string[] az) { return (TileServer)game.mapClient().tileClient(int.Parse(az[1]), int.Parse(az[2])); }
+    static TileServer tile(string[] az) { return (TileServer)game.mapClient().tileClient(int.Parse(az[1]), int.Parse(az[2])) ?? throw new ArgumentException("no tile " + az[1] + " " + az[2]); }
     static T type<T>(string z) { T eType = infos.getType<T>(z); if (Convert.ToInt32(eType) < 0) { throw new ArgumentException("no type " + z); } return eType; }
     static void refused(string zWhy) { Console.WriteLine("  refused: " + zWhy); }
     static uint u(string z) { return uint.Parse(z); }
@@ -62,7 +62,7 @@ class Program
     {
         switch (az[0])
         {
-            case "as": player = game.playerServer((PlayerType)int.Parse(az[1])); showPlayer(); break;
+            case "as": player = game.playerServer((PlayerType)int.Parse(az[1])) ?? throw new ArgumentException("no player " + az[1]); showPlayer(); break;
             case "found":
                 if (player.found(tile(az), (az.Length > 3) ? type<HQType>(az[3]) : (HQType)0) == null) { refused("can't found there"); }
                 showTile(tile(az)); showPlayer(); break;

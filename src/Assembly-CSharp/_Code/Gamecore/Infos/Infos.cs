@@ -259,9 +259,10 @@ namespace Offworld.GameCore
             {
                 foreach (XmlNode pEntry in pChild.ChildNodes)
                 {
-                    if (pEntry is XmlElement && getType<int>(pEntry.Name) != -1)
+                    int iType = getType<int>(pEntry.Name);
+                    if (pEntry is XmlElement && iType != -1)
                     {
-                        aiValues[getType<int>(pEntry.Name)] = int.Parse(pEntry.InnerText.Trim());
+                        aiValues[iType] = int.Parse(pEntry.InnerText.Trim());
                     }
                 }
             }

@@ -10,7 +10,7 @@ namespace Offworld.GameCore
     /// </summary>
     public partial class PlayerServer : PlayerClient
     {
-        /// <summary>The multiple of a price the AI's means must reach before it buys a share for its patents, and the scale of its patent weighing.</summary>
+        /// <summary>The multiple of a price the AI's means must reach before it buys a share for its patents.</summary>
         public const int MIN_PRICE_MULTIPLIER_PATENT = 20;
         /// <summary>The turns of revenue a building is worth to the AI.</summary>
         public const int AI_BUILDING_VALUE_TURNS = 20;

@@ -12,7 +12,7 @@ namespace Offworld.GameCore
     {
         /// <summary>Writes the AI's constructions to the log (Debug.Log).</summary>
         public static bool AI_LOGGING = false;
-        /// <summary>The multiple of its price the AI's means must reach before it builds an order or entertainment building; a distance scale of its tile weighing.</summary>
+        /// <summary>The multiple of its price the AI's means must reach before it builds an order or entertainment building.</summary>
         public const int MIN_PRICE_MULTIPLIER_RESEARCH = 30;
         /// <summary>The multiple of its price the AI's means must reach before it builds for power or a resource it lacks.</summary>
         public const int MIN_PRICE_MULTIPLIER_CONSTRUCT = 2;

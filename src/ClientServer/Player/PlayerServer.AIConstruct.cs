@@ -87,7 +87,7 @@ namespace Offworld.GameCore
 									int iDist = Utils.stepDistanceTile(pTile, pHQ.tileClient());
 									if (iDist < 20)
 									{
-										iValue *= MIN_PRICE_MULTIPLIER_PATENT - iDist;
+										iValue *= 20 - iDist;
 										iValue /= 20;
 									}
 								}
@@ -320,7 +320,7 @@ namespace Offworld.GameCore
 												iValue *= 4;
 												iValue /= 3;
 											}
-											else if (iDist < MIN_PRICE_MULTIPLIER_RESEARCH)
+											else if (iDist < 30)
 											{
 												iValue *= 5;
 												iValue /= 4;
@@ -346,7 +346,7 @@ namespace Offworld.GameCore
 										{
 											if (iDist < 10)
 											{
-												iValue *= MIN_PRICE_MULTIPLIER_RESEARCH - iDist;
+												iValue *= 30 - iDist;
 												iValue /= 20;
 											}
 										}
@@ -914,7 +914,7 @@ namespace Offworld.GameCore
 					BuildingType eBestBuilding = BuildingType.NONE;
 					BuildingType eBestInputBuilding = BuildingType.NONE;
 					ResourceType eBestResource = ResourceType.NONE;
-					int iBestValue = ((!gameServer().isCampaignSevenSols()) ? MIN_PRICE_MULTIPLIER_RESEARCH : 10);
+					int iBestValue = ((!gameServer().isCampaignSevenSols()) ? 30 : 10);
 
 					for (ResourceType eResource = 0; eResource < infos().resourcesNum(); ++eResource)
 					{
@@ -957,7 +957,7 @@ namespace Offworld.GameCore
 					if (eBestBuilding != BuildingType.NONE && eBestResource != ResourceType.NONE)
 					{
 						//no spams
-						if (AI_getResourceConstructionCount(eBestResource) > 0 || gameServer().calculateOpenCount(60, eBestBuilding, getPlayer()) < MIN_PRICE_MULTIPLIER_PATENT)
+						if (AI_getResourceConstructionCount(eBestResource) > 0 || gameServer().calculateOpenCount(60, eBestBuilding, getPlayer()) < 20)
 						{
 							return false;
 						}

@@ -860,7 +860,7 @@ namespace Offworld.GameCore
 				// Try to provide under the maximum number of wholesalers, borrowing from the bank if necessary.
 				int iBestWholesaleSlot = -1;
 				int iBestWholesaleSlotScore = 0;
-				for (int iSlot = 0; iSlot < 4; iSlot++)
+				for (int iSlot = 0; iSlot < GameClient.WHOLESALE_SLOTS; iSlot++)
 				{
 					if (canSupplyWholesale(iSlot, false))
 					{
@@ -929,7 +929,7 @@ namespace Offworld.GameCore
 				{
 					int iBestScoreSlot = -1;
 					int iBestScoreSlotScore = 0;
-					for (int iSlot = 0; iSlot < 4; iSlot++)
+					for (int iSlot = 0; iSlot < GameClient.WHOLESALE_SLOTS; iSlot++)
 					{
 						if (canSupplyWholesale(iSlot, false))
 						{
@@ -1142,7 +1142,7 @@ namespace Offworld.GameCore
 					TileServer	tlClaim = gameServer().tileServer(gameServer().getAuctionData1());
 					iValue += AI_tileValue(tlClaim);
 					BuildingType	eBuilding = (BuildingType)gameServer().getAuctionData2();
-					iValue += AI_buildingValueTotal(eBuilding, tlClaim, getPlayer(), tlClaim.countConnections(eBuilding, getPlayer(), true), true, true, true) * 20;
+					iValue += AI_buildingValueTotal(eBuilding, tlClaim, getPlayer(), tlClaim.countConnections(eBuilding, getPlayer(), true), true, true, true) * AI_BUILDING_VALUE_TURNS;
 					break;
 				}
 				case AuctionType.CLAIM:

@@ -596,7 +596,7 @@ namespace Offworld.GameCore
                             else if(pTile.isBuilding()) //trigger for the first tile only recursively - don't need to recheck every time
                             {
                                 //check adjacent for matching buildings
-                                for (DirectionType dir = DirectionType.NW; (int)dir < 6; dir++)
+                                for (DirectionType dir = DirectionType.NW; dir < DirectionType.NUM_TYPES; dir++)
                                 {
                                     TileClient adjTile = gameServer().tileServerAdjacent(pTile, dir);
                                     if(adjTile != null)

@@ -72,7 +72,7 @@ namespace Offworld.GameCore
         public virtual void changeResourceLevel(ResourceType eResource, int iChange)
         {
             int iLevel = (int)getResourceLevel(eResource) + iChange;
-            setResourceLevel(eResource, (ResourceLevelType)Math.Max(-1, Math.Min(iLevel, (int)gameServer().infos().resourceLevelsNum() - 1)));
+            setResourceLevel(eResource, (ResourceLevelType)Math.Max((int)ResourceLevelType.NONE, Math.Min(iLevel, (int)gameServer().infos().resourceLevelsNum() - 1)));
         }
 #endregion
 

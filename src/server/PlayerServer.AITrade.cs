@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 
 using Offworld.SystemCore;
-using Offworld.Framework;
 using Offworld.AppCore;
 
 namespace Offworld.GameCore
@@ -490,7 +489,7 @@ namespace Offworld.GameCore
 
 		protected virtual void			AI_doStockSevenSolsColony()
 		{
-			using (new UnityProfileScope("Player::AI_doStockColony"))
+			using (new UnityProfileScope("Player::AI_doStockSevenSolsColony"))
 			{
 				int iHQLevel = getHQLevelInt();
 

@@ -4,16 +4,10 @@ namespace Offworld.GameCore
 
     public class InfoBlackMarketClass : InfoBase
     {
-        // Methods
-        public InfoBlackMarketClass()
-        {
-        }
-
         public override void ReadData(XmlNode node, Infos infos)
         {
         }
 
-        // Properties
         public BlackMarketClassType meType
         {
             get

@@ -4,14 +4,8 @@ namespace Offworld.GameCore
 
     public class InfoBuildingSuffix : InfoBase
     {
-        // Fields
         public int miBuildingTanks;
         public string mzSuffix = string.Empty;
-
-        // Methods
-        public InfoBuildingSuffix()
-        {
-        }
 
         public override void ReadData(XmlNode node, Infos infos)
         {

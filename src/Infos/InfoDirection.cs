@@ -4,16 +4,10 @@ namespace Offworld.GameCore
 
     public class InfoDirection : InfoBase
     {
-        // Methods
-        public InfoDirection()
-        {
-        }
-
         public override void ReadData(XmlNode node, Infos infos)
         {
         }
 
-        // Properties
         public DirectionType meType
         {
             get

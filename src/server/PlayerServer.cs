@@ -56,7 +56,7 @@ namespace Offworld.GameCore
                     statPlayers.Add(pTile.getOwner());
 
                     //if the owner is an ai, make a counter sabotage quip
-                    if (isHuman() && isHuman() && !pTile.ownerServer().isHumanTeam())
+                    if (isHuman() && !pTile.ownerServer().isHumanTeam())
                     {
                         pTile.ownerServer().AI_quip(getPlayer(), infos().character(pTile.ownerServer().getCharacter()).meQuipCaughtSabotage);
                     }
@@ -1090,7 +1090,7 @@ namespace Offworld.GameCore
             //give up the claim
             pTile.setOwner(PlayerType.NONE, true);
 
-            //the H is a full claim
+            //the claim is given back
             changeClaims(1);
 
             //reset any sabotages on it

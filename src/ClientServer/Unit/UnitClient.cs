@@ -26,7 +26,6 @@ namespace Offworld.GameCore
         public virtual MissionInfo getMissionInfo() { return mpMissionInfo; }
         /// <summary>How much the unit still takes before its job is done.</summary>
         public virtual int getHarvestQuantity() { return miHarvestQuantity; }
-        /// <summary>How much the unit takes a turn from the stock of its tile's owner (0: it mines the ground).</summary>
     }
 #endregion
 }

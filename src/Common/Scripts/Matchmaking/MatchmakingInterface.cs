@@ -106,8 +106,7 @@ namespace Jalmetro.TachyonNET {
 		/// </code></example>
 		/// 
 		public static TResult RequestMatch(string gameType, uint teamCount, uint playersPerTeam) {
-			var league = new Guid("00000001-0000-0000-0000-000000000000");
-			return RequestMatch(league, gameType, string.Empty, teamCount, playersPerTeam);
+			return RequestMatch(Tachyon.PrimaryGuid, gameType, string.Empty, teamCount, playersPerTeam);
 		}
 
 		/// <summary>
@@ -130,8 +129,7 @@ namespace Jalmetro.TachyonNET {
 		/// </code></example>
 		public static TResult RequestMatch(string gameType, string leaderboardType, uint teamCount,
 				uint playersPerTeam) {
-			var league = new Guid("00000001-0000-0000-0000-000000000000");
-			return RequestMatch(league, gameType, leaderboardType, teamCount, playersPerTeam);
+			return RequestMatch(Tachyon.PrimaryGuid, gameType, leaderboardType, teamCount, playersPerTeam);
 		}
 
 		/// <summary>
@@ -264,8 +262,7 @@ namespace Jalmetro.TachyonNET {
 		/// <param name="playersPerTeam">The playersPerTeam to get statistics for.</param>
 		/// <returns>A wrapper for an APICall that will eventually yield a GetMatchmakerStatisticsResponse_t.</returns>
 		public static TachyonAPICall_t GetMatchmakerStatistics(string gameType, uint teamCount, uint playersPerTeam) {
-			var league = new Guid("00000001-0000-0000-0000-000000000000");
-			return GetMatchmakerStatistics(league, gameType, string.Empty, teamCount, playersPerTeam);
+			return GetMatchmakerStatistics(Tachyon.PrimaryGuid, gameType, string.Empty, teamCount, playersPerTeam);
 		}
 
 		/// <summary>
@@ -277,8 +274,7 @@ namespace Jalmetro.TachyonNET {
 		/// <param name="playersPerTeam">The playersPerTeam to get statistics for.</param>
 		/// <returns>A wrapper for an APICall that will eventually yield a GetMatchmakerStatisticsResponse_t.</returns>
 		public static TachyonAPICall_t GetMatchmakerStatistics(string gameType, string leaderboardType, uint teamCount, uint playersPerTeam) {
-			var league = new Guid("00000001-0000-0000-0000-000000000000");
-			return GetMatchmakerStatistics(league, gameType, leaderboardType, teamCount, playersPerTeam);
+			return GetMatchmakerStatistics(Tachyon.PrimaryGuid, gameType, leaderboardType, teamCount, playersPerTeam);
 		}
 
 		/// <summary>
@@ -306,7 +302,7 @@ namespace Jalmetro.TachyonNET {
 		/// <returns>A wrapper for an APICall that will eventually yield a GetMatchmakerStatisticsResponse_t.</returns>
 		public static TachyonAPICall_t GetMatchmakerStatistics(Guid league, string gameType, string leaderboardType, uint teamCount, uint playersPerTeam) {
 			NativeInterop.TestIfPlatformSupported();
-			return (TachyonAPICall_t)NativeInterop.GetMatchmakerStatistics(league.ToByteArray(), gameType, leaderboardType, teamCount, playersPerTeam);
+			return NativeInterop.GetMatchmakerStatistics(league.ToByteArray(), gameType, leaderboardType, teamCount, playersPerTeam);
 		}
 
 		#region Callback Structs

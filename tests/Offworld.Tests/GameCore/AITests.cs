@@ -26,7 +26,7 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void J10_AIWithMoneyBuysTheRivalsSharesThenBuysHimOut()
+        public void AIWithMoneyBuysTheRivalsSharesThenBuysHimOut()
         {
             GameServer game = foundedGame(2);
             PlayerServer me = game.playerServer(P0);
@@ -45,7 +45,7 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void J11_AIInDebtPaysItDownUntilItsInterestIsLow()
+        public void AIInDebtPaysItDownUntilItsInterestIsLow()
         {
             GameServer game = newGame(s => { s.miStartMoney = 20000; s.miFoundMoney = -11000; s.maeGameOptions.Add(GameOptionType.REVEAL_MAP); });
             PlayerServer ai = game.playerServer(P1);
@@ -60,7 +60,7 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void J12_AIBidsOnATileAuctionAndHoldsTheTileWhenItEnds()
+        public void AIBidsOnATileAuctionAndHoldsTheTileWhenItEnds()
         {
             GameServer game = foundedGame(0);
             PlayerServer ai = game.playerServer(P1);

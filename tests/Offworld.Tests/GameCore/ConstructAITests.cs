@@ -4,7 +4,7 @@ using static Offworld.Tests.GameCore.GameTestSetup;
 
 namespace Offworld.Tests.GameCore
 {
-    /// <summary>What the AI builds and where (J13), and the production rules its choice rests on; maps without random deposits.</summary>
+    /// <summary>What the AI builds and where, and the production rules its choice rests on; maps without random deposits.</summary>
     [Collection("Game")]
     public class ConstructAITests
     {
@@ -26,7 +26,7 @@ namespace Offworld.Tests.GameCore
         }
 
         [Fact]
-        public void J13_AIShortOfIronStartsAnIronMineOnTheTileItsRulesRateBest()
+        public void AIShortOfIronStartsAnIronMineOnTheTileItsRulesRateBest()
         {
             GameServer game = bareGame();
             PlayerServer ai = game.playerServer(P1);

@@ -13,7 +13,7 @@ namespace Offworld.Tests.GameCore
         public static readonly string DataPath = Path.Combine(AppContext.BaseDirectory, "Resources", "XmlData");
 
         [Fact]
-        public void ShippedDataLoadsIntoEveryFirstCommitInfoAndTellsTheListenerOnce()
+        public void ShippedDataLoadsIntoTheInfosAndTellsTheListenerOnce()
         {
             Infos infos = new Infos();
             int iLoaded = 0;

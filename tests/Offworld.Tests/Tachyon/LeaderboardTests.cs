@@ -28,7 +28,7 @@ namespace Jalmetro.TachyonNET.Tests
 		}
 
 		[Fact]
-		public void J15_PageGivesCountRowsFromOffsetRankedByScore()
+		public void PageGivesCountRowsFromOffsetRankedByScore()
 		{
 			var page = Result<Page>( Leaderboard.GetLeaderboardPage( Season2, "Ladder", 1, 3 ) );
 
@@ -43,7 +43,7 @@ namespace Jalmetro.TachyonNET.Tests
 			Assert.Equal( 20, mirko.Data.SecondaryScore );
 			var srp = mirko.Data.SRP;
 			Assert.Equal( new[] { 22, 9, 1, 4, 6, 2 }, new int[] { srp.Wins, srp.Losses, srp.Ties, srp.CurrentStreak, srp.LongestWinStreak, srp.LongestLossStreak } );
-			Assert.Equal( ( "Gold", 4, 5 ), ( srp.Bracket, (int)srp.BracketScore, (int)srp.MaxBracketScore ) );
+			Assert.Equal( ( "Gold", 4, 5 ), ( srp.Bracket, srp.BracketScore, srp.MaxBracketScore ) );
 			Assert.Equal( "Silver", page.Rankings[2].Data.SRP.Bracket );
 		}
 

@@ -12,7 +12,7 @@ namespace Jalmetro.TachyonNET.Tests
 	public class MatchmakingTests
 	{
 		[Fact]
-		public void J14_MatchFoundCarriesTheRequestAndMatchReadyTheHostEndpoint()
+		public void MatchFoundCarriesTheRequestAndMatchReadyTheHostEndpoint()
 		{
 			var messages = new List<StatusNotification>();
 			using ( Matchmaking.RegisterForMatchmakerCallbacks( messages.Add ) )

@@ -5,7 +5,7 @@ namespace Offworld.GameCore
 {
 #region PlayerServer construct
     /// <summary>
-    /// The AI's constructions in its turn (AI_doConstruct; the building and tile choices it calls are in ClientServer/Player/PlayerServer.AIConstruct.cs), and what they weigh:
+    /// The AI's constructions in its turn (AI_doConstruct; its building and tile choices are in PlayerServer.AIConstruct.cs), and what they weigh:
     /// its averaged rates, its team's production, a building it would turn off, a tile's wait, the funding of a building.
     /// </summary>
     public partial class PlayerServer : PlayerClient
